@@ -169,6 +169,7 @@ namespace Microsoft.DirectX.Direct3D
 			window = renderWindow;
 			backBuffer = new Bitmap(window.ClientSize.Width, window.ClientSize.Height);
 			window.BackgroundImageLayout = ImageLayout.Stretch;
+			window.Resize += new EventHandler(OnWindowResize);
 		}
 
 		public event EventHandler DeviceReset;
@@ -228,6 +229,16 @@ namespace Microsoft.DirectX.Direct3D
 		{
 			window.BackgroundImage = backBuffer;
 			window.Invalidate();
+		}
+
+		private void OnWindowResize(object sender, EventArgs e)
+		{
+			backBuffer = new Bitmap(window.ClientSize.Width, window.ClientSize.Height);
+			streamSource = null;
+			if (DeviceReset != null)
+			{
+				DeviceReset(this, EventArgs.Empty);
+			}
 		}
 	}
 }

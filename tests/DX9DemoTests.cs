@@ -29,6 +29,8 @@ namespace Elritor.Tests
 					else
 						form.Close();
 				};
+				// Under Mono a timer ticks only on a thread that already has a message queue.
+				Application.DoEvents();
 				timer.Start();
 				try
 				{
@@ -52,6 +54,16 @@ namespace Elritor.Tests
 			Bitmap frame = null;
 			RunMain(form => frame = new Bitmap(form.BackgroundImage));
 			Assert.Equal(Color.CornflowerBlue.ToArgb(), frame.GetPixel(5, 5).ToArgb());
+			Assert.NotEqual(Color.CornflowerBlue.ToArgb(), frame.GetPixel(117, 180).ToArgb());
+		}
+
+		[Fact]
+		public void ResizingTheWindowResetsTheDeviceAndTheTriangleIsStillDrawn()
+		{
+			Bitmap frame = null;
+			RunMain(form => form.ClientSize = new Size(480, 360), form => frame = new Bitmap(form.BackgroundImage));
+			Assert.Equal(new Size(480, 360), frame.Size);
+			Assert.Equal(Color.CornflowerBlue.ToArgb(), frame.GetPixel(479, 359).ToArgb());
 			Assert.NotEqual(Color.CornflowerBlue.ToArgb(), frame.GetPixel(117, 180).ToArgb());
 		}
 	}
