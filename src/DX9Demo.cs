@@ -23,7 +23,7 @@ namespace Elritor
         private static CustomVertex.TransformedColored[] m_aVertices = new CustomVertex.TransformedColored[]{
 																																																												 new CustomVertex.TransformedColored( 120.0f, 120.0f, 1.0f, 1.0f, 0),
 																																																												 new CustomVertex.TransformedColored( 200.0f, 200.0f, 1.0f, 1.0f, 0 ),
-																																																												 new CustomVertex.TransformedColored(  30.0f, 200.0f, 1.0f, 1.0f, unchecked((int)0x7FFFFFFF)) };
+																																																												 new CustomVertex.TransformedColored(  30.0f, 200.0f, 1.0f, 1.0f, 0x7FFFFFFF) };
 
 		public DX9Demo()
 		{
